@@ -106,7 +106,7 @@ public class MainUI : MonoBehaviour
 
 		if (MyDataController.IsMyNewHighestScore())
 		{
-			flashingHighScore.Flash();
+			flashingHighScore.Flash(0.25f, 4);
 		}
 	}
 

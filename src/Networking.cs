@@ -1,0 +1,4 @@
+// The game's own networking namespace, which Rider, Projectile and PlayerLocalController import.
+namespace Networking
+{
+}
