@@ -22,7 +22,14 @@ namespace Heyzap
         bool isFetching, isAvailable;
         internal Action<string, string> listener;
 
-        internal PretendAd(bool isRewarded) { this.isRewarded = isRewarded; Host.OnFrame += Tick; }
+        static readonly List<PretendAd> all = new List<PretendAd>();
+
+        internal PretendAd(bool isRewarded) { this.isRewarded = isRewarded; Host.OnFrame += Tick; all.Add(this); }
+
+        internal static void ResetAll()
+        {
+            foreach (PretendAd ad in all) { ad.pending.Clear(); ad.isFetching = ad.isAvailable = false; ad.listener = null; }
+        }
 
         void Later(float delay, string state) { pending.Add(new KeyValuePair<float, string>(clock + delay, state)); }
 

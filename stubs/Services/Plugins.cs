@@ -76,5 +76,6 @@ namespace Facebook.Unity
             if (onInitComplete != null) onInitComplete();
         }
         public static void ActivateApp() { Activations++; Debug.Log("FB.ActivateApp"); }
+        internal static void Reset() { IsInitialized = false; Activations = 0; }
     }
 }

@@ -30,6 +30,9 @@ namespace UnityEngine
             Screen.height = screenHeight;
             quitRequested = false;
             pressed = null;
+            DG.Tweening.DOTween.KillAll();
+            Heyzap.PretendAd.ResetAll();
+            Facebook.Unity.FB.Reset();
         }
 
         public static void RegisterScene(string name, Action build) { SceneManagement.SceneManager.Register(name, build); }
@@ -88,17 +91,18 @@ namespace UnityEngine
             var button = go.GetComponent<Button>();
             var toggle = go.GetComponent<Toggle>();
             var trigger = go.GetComponent<EventTrigger>();
-            if (button && button.IsInteractable()) { button.Press(); return true; }
-            if (toggle && toggle.IsInteractable()) { toggle.Press(); return true; }
+            bool done = false;
+            if (button && button.IsInteractable()) { button.Press(); done = true; }
+            if (toggle && toggle.IsInteractable()) { toggle.Press(); done = true; }
             if (trigger && trigger.isActiveAndEnabled)
             {
                 var data = new PointerEventData();
                 trigger.Raise(EventTriggerType.PointerDown, data);
                 trigger.Raise(EventTriggerType.PointerUp, data);
                 trigger.Raise(EventTriggerType.PointerClick, data);
-                return true;
+                done = true;
             }
-            return false;
+            return done;
         }
 
         /// <summary>Pointer down on an EventTrigger or UIJoystick, at the element's place on the screen.</summary>

@@ -115,6 +115,7 @@ namespace UnityEngine
 
         public Component GetComponent(Type t) { return components.FirstOrDefault(c => t.IsInstanceOfType(c)); }
         public T GetComponent<T>() { return components.OfType<T>().FirstOrDefault(); }
+        public T[] GetComponents<T>() { return components.OfType<T>().ToArray(); }
         public T GetComponentInChildren<T>() { return GetComponentsInChildren<T>().FirstOrDefault(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
@@ -155,6 +156,7 @@ namespace UnityEngine
         public bool CompareTag(string t) { return myGameObject.CompareTag(t); }
         public T GetComponent<T>() { return myGameObject.GetComponent<T>(); }
         public Component GetComponent(Type t) { return myGameObject.GetComponent(t); }
+        public T[] GetComponents<T>() { return myGameObject.GetComponents<T>(); }
         public T GetComponentInChildren<T>() { return myGameObject.GetComponentInChildren<T>(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return myGameObject.GetComponentsInChildren<T>(includeInactive); }
         public T GetComponentInParent<T>() { return myGameObject.GetComponentInParent<T>(); }

@@ -1,0 +1,58 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Starts the game as the example does, with the main scene from the example's builder, and
+/// drives it with the example's commands. Each launch is a fresh process as far as the game's
+/// statics go.
+/// </summary>
+public static class Game
+{
+	public static string NewFolder() { return Path.Combine(Path.GetTempPath(), "game-" + Path.GetRandomFileName()); }
+
+	public static string Launch(string folder = null, int seed = 1)
+	{
+		folder = folder ?? NewFolder();
+		foreach (Type type in typeof(GameController).Assembly.GetTypes().Where(t => !t.IsGenericTypeDefinition))
+		{
+			foreach (FieldInfo f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Where(f => !f.IsLiteral))
+				f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+			if (type.TypeInitializer != null) type.TypeInitializer.Invoke(null, null);
+		}
+		Host.Start(folder, seed);
+		MainScene.Register();
+		Host.LoadScene(MainScene.Name);
+		Host.Frame();
+		return folder;
+	}
+
+	/// <summary>Runs one of the example's commands, then one frame, as the example does.</summary>
+	public static string Do(string command)
+	{
+		string said = Program.Run(command);
+		Host.Frame();
+		return said;
+	}
+
+	public static void Wait(float seconds) { Host.Run(seconds); }
+	public static GameObject Find(string path) { return Host.Find(path); }
+	public static bool Shown(string path) { var go = Find(path); return go != null && go.activeInHierarchy; }
+	public static string Text(string path) { return Find(path).GetComponent<Text>().text; }
+	public static T Get<T>(string path) { return Find(path).GetComponent<T>(); }
+
+	public static void Tap(string path) { string said = Do("tap " + path); Assert.True(said == "ok", said + " at " + Time.time); }
+
+	/// <summary>The message of the popup on the canvas, or null when there is none.</summary>
+	public static string Popup()
+	{
+		var popup = UnityEngine.Object.FindObjectOfType<Popup>();
+		return popup == null ? null : popup.msgText.text;
+	}
+}

@@ -1,0 +1,64 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class MenuTests
+{
+	[Fact]
+	public void LaunchOpensTheMenuWithSavedData()
+	{
+		string folder = Game.NewFolder();
+		Host.Start(folder, 1);
+		MyDataController.SetMyName("Rex");
+		MyDataController.UpdateScore(120, 7);
+		PlayerPrefs.Save();
+
+		Game.Launch(folder);
+
+		Assert.Equal(2, PlayerPrefs.GetInt("QualityKey"));
+		Assert.Equal(50f, QualitySettings.shadowDistance);
+		Assert.Equal("Rex", Game.Get<InputField>("Canvas/MainUI/NameField").text);
+		Assert.Equal("120", Game.Text("Canvas/MainUI/LastScore"));
+		Assert.Equal("120", Game.Text("Canvas/MainUI/BestScore"));
+		Assert.Equal("7", Game.Text("Canvas/MainUI/TotalKills"));
+		Assert.True(Game.Shown("Canvas/MainUI/NewHighScore"));
+		Assert.Equal("敬请\n期待", Game.Text("Canvas/MainUI/RankingButton/Text"));
+		Assert.False(Game.Get<Button>("Canvas/MainUI/RankingButton").interactable);
+		Assert.Equal(1, Facebook.Unity.FB.Activations);
+		Assert.Contains("playing menu_music volume 0.80", Program.Show("Main Camera"));
+		Game.Wait(4f);
+		Assert.Contains("playing menu_music muted", Program.Show("Main Camera"));
+	}
+
+	[Fact]
+	public void TheNameIsSavedUnlessBlank()
+	{
+		string folder = Game.Launch();
+		Game.Do("type Canvas/MainUI/NameField Rex");
+		Game.Do("type Canvas/MainUI/NameField    ");
+		Game.Launch(folder);
+		Assert.Equal("Rex", Game.Get<InputField>("Canvas/MainUI/NameField").text);
+	}
+
+	[Fact]
+	public void SettingsChangeVolumesAndQualityAndAreReadBack()
+	{
+		string folder = Game.Launch();
+		Game.Tap("Canvas/MainUI/Tabs/SettingsTab");
+		Game.Do("slide Canvas/MainUI/Settings/MusicSlider 0.3");
+		Game.Do("slide Canvas/MainUI/Settings/SfxSlider 0.5");
+		Game.Tap("Canvas/MainUI/Settings/Quality/Low");
+		Assert.Equal("30%", Game.Text("Canvas/MainUI/Settings/MusicValue"));
+		Assert.Equal(2, QualitySettings.masterTextureLimit);
+		Assert.Equal(LightShadows.None, Object.FindObjectOfType<Light>().shadows);
+		Assert.Contains("playing menu_music volume 0.30", Program.Show("Main Camera"));
+		Game.Tap("Canvas/MainUI/Tabs/SettingsTab");
+
+		Game.Launch(folder);
+		Game.Tap("Canvas/MainUI/Tabs/SettingsTab");
+		Assert.Equal(0.5f, Game.Get<Slider>("Canvas/MainUI/Settings/SfxSlider").value);
+		Assert.True(Game.Get<Toggle>("Canvas/MainUI/Settings/Quality/Low").isOn);
+		Assert.Equal(0f, QualitySettings.shadowDistance);
+		Assert.Contains("playing menu_music volume 0.30", Program.Show("Main Camera"));
+	}
+}
