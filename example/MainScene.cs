@@ -29,7 +29,9 @@ public static partial class MainScene
 		Menu(gc, canvas, prefabs);
 		gc.characterEditor = Editor(canvas);
 		gc.mainUI.characterEditor = gc.characterEditor;
-		gc.gameUI = Hidden(UI("GameUI", canvas, 0, 0, typeof(GameUI))).GetComponent<GameUI>();
+		gc.gameUI = Hud(gc, canvas, prefabs);
+		World(gc, prefabs, camera);
+		Quests(gc, prefabs);
 	}
 
 	static SoundManager Sound(GameObject host, Camera camera)

@@ -22,7 +22,7 @@ public static class Program
 		{
 			if (line.Trim() == "quit") break;
 			try { Console.WriteLine(Run(line.Trim())); }
-			catch (Exception e) { Console.WriteLine("error: " + e.Message); }
+			catch (Exception e) { Console.WriteLine("error: " + e); }
 			Host.Frame();
 		}
 		return 0;

@@ -89,6 +89,44 @@ public static class SceneKit
 		return trigger;
 	}
 
+	/// <summary>Placeholder animation: each state is "Name:length[:loop][:Event@time,...]"; a state's name is the trigger that enters it.</summary>
+	public static RuntimeAnimatorController Controller(string name, params string[] states)
+	{
+		var controller = new RuntimeAnimatorController { name = name };
+		foreach (string[] p in states.Select(s => s.Split(':')))
+		{
+			var clip = new AnimationClip { name = name + "_" + p[0], length = Num(p[1]) };
+			foreach (string extra in p.Skip(2))
+			{
+				if (extra == "loop") clip.isLooping = true;
+				else clip.events = extra.Split(',').Select(e => e.Split('@')).Select(e => new AnimationEvent { functionName = e[0], time = Num(e[1]) }).ToArray();
+			}
+			controller.AddState(p[0], clip);
+		}
+		return controller;
+	}
+
+	static float Num(string s) { return float.Parse(s, System.Globalization.CultureInfo.InvariantCulture); }
+
+	public static T Collider<T>(GameObject go, Vector3 size, Vector3 center, bool isTrigger = false) where T : Collider
+	{
+		var c = go.AddComponent<T>();
+		c.center = center;
+		c.isTrigger = isTrigger;
+		var box = c as BoxCollider;
+		var sphere = c as SphereCollider;
+		if (box) box.size = size;
+		if (sphere) sphere.radius = size.x;
+		return c;
+	}
+
+	public static GameObject Tagged(GameObject go, string tag, string layer = null)
+	{
+		go.tag = tag;
+		if (layer != null) go.layer = LayerMask.NameToLayer(layer);
+		return go;
+	}
+
 	public static Sprite Sprite(string name) { var s = UnityEngine.Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero); s.name = name; return s; }
 	public static Texture2D Texture(string name) { return new Texture2D(1, 1) { name = name }; }
 	public static Material Mat(string name) { return new Material(Shader.Find("Standard")) { name = name }; }

@@ -163,6 +163,7 @@ public class GameUI : MonoBehaviour {
 			// loses net 0.1 per second.
 			IncreaseStamina ();
 
+			EditorControls ();
 			AndroidControls ();
 		}
 	}

@@ -328,6 +328,7 @@ namespace UnityEngine
     {
         static readonly List<string> tags = new List<string> { "Untagged", "Respawn", "Finish", "EditorOnly", "MainCamera", "Player", "GameController" };
         static readonly string[] layers = new string[32];
+        static readonly HashSet<int> ignored = new HashSet<int>();
 
         static Tags()
         {
@@ -339,6 +340,7 @@ namespace UnityEngine
                 string[] parts = line.Split(new[] { ' ' }, 3);
                 if (parts[0] == "tag") tags.Add(parts[1]);
                 else if (parts[0] == "layer") layers[int.Parse(parts[1])] = parts[2];
+                else if (parts[0] == "ignore") { int a = NameToLayer(parts[1]), b = NameToLayer(parts[2]); ignored.Add(a * 32 + b); ignored.Add(b * 32 + a); }
             }
         }
 
@@ -348,6 +350,8 @@ namespace UnityEngine
         }
         internal static int NameToLayer(string name) { return Array.IndexOf(layers, name); }
         internal static string LayerToName(int layer) { return layers[layer] ?? ""; }
+        /// <summary>The layer collision matrix: pairs of layers that never touch.</summary>
+        internal static bool Collide(int a, int b) { return !ignored.Contains(a * 32 + b); }
     }
 
     public class UnityException : Exception { public UnityException(string message) : base(message) { } }

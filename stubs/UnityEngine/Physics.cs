@@ -156,7 +156,7 @@ namespace UnityEngine
                 {
                     Collider a = all[i], b = all[j];
                     Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
-                    if ((ra == null && rb == null) || ra == rb || !Overlap(a.bounds, b.bounds)) continue;
+                    if ((ra == null && rb == null) || ra == rb || !Tags.Collide(a.gameObject.layer, b.gameObject.layer) || !Overlap(a.bounds, b.bounds)) continue;
                     now.Add(new KeyValuePair<Collider, Collider>(a, b));
                     if (a.isTrigger || b.isTrigger) continue;
                     if (ra != null && !ra.isKinematic && (rb == null || rb.isKinematic)) PushOut(ra, a, b);

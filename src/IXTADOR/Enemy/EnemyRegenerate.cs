@@ -14,6 +14,12 @@ namespace IXTADOR.Enemy
 
         private Vector3 spawnPos;
 
+        void Start()
+        {
+            Init(transform.position);
+            GetComponent<EnemyController>().Init(false);
+        }
+
         void OnDestroy()
         {
             CancelInvoke();
