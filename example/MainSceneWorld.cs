@@ -50,7 +50,7 @@ public static partial class MainScene
 		var guards = new[] { Enemy(null, "RaptorGuard1", new Vector3(-10, 0, 160), false, true, 100), Enemy(null, "RaptorGuard2", new Vector3(10, 0, 160), false, true, 100) };
 		var boss = Enemy(null, "RaptorBoss", new Vector3(0, 0, 170), false, true, 300);
 		Add<EnemyBossActions>(boss.gameObject, b => { b.bossType = BossType.kRaptor; b.guardingEnemies = guards; b.message = "Boss defeated!"; });
-		var wolf = Enemy(null, "Wolf", new Vector3(-30, 0, 40), false, true, 100);
+		var wolf = Enemy(null, "Wolf", new Vector3(60, 0, -60), false, true, 100);
 		wolf.isPlacedDirectly = false;
 		wolf.gameObject.AddComponent<EnemyRegenerate>();
 	}

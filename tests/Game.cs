@@ -56,3 +56,27 @@ public static class Game
 		return popup == null ? null : popup.msgText.text;
 	}
 }
+
+public static class Play
+{
+	/// <summary>Starts a game from the menu once the launch ad is over, and waits out the camera intro.</summary>
+	public static PlayerController Start(string folder = null)
+	{
+		Game.Launch(folder);
+		Game.Wait(8.5f);
+		Game.Tap("Canvas/MainUI/OfflineButton");
+		Game.Wait(1.5f);
+		return UnityEngine.Object.FindObjectOfType<PlayerController>();
+	}
+
+	/// <summary>Drags the joystick from its centre by (dx, dy) pixels for the given time, then lets go.</summary>
+	public static void Stick(float dx, float dy, float seconds)
+	{
+		Game.Do("hold Canvas/GameUI/Joystick");
+		Game.Do("drag " + (150 + dx) + " " + (150 + dy));
+		Game.Wait(seconds);
+		Game.Do("release Canvas/GameUI/Joystick");
+	}
+
+	public static float Fill(string path) { return Game.Get<UIProgressBar>(path).fillAmount; }
+}

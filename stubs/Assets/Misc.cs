@@ -31,6 +31,10 @@ public class UIJoystick : MonoBehaviour
     public float radius = 100f;
     public event Action<Vector2> OnJoystickStart, OnJoystickMove, OnJoystickEnd;
     Vector2 centre, direction;
+    bool isHeld;
+
+    // While held, the direction is reported every frame, as a finger on the stick does.
+    void Update() { if (isHeld && OnJoystickMove != null) OnJoystickMove(direction); }
 
     internal Vector2 Direction(Vector2 pointer)
     {
@@ -42,6 +46,7 @@ public class UIJoystick : MonoBehaviour
     {
         centre = pointer;
         direction = Vector2.zero;
+        isHeld = true;
         if (OnJoystickStart != null) OnJoystickStart(direction);
     }
 
@@ -53,6 +58,7 @@ public class UIJoystick : MonoBehaviour
 
     public void PointerUp()
     {
+        isHeld = false;
         direction = Vector2.zero;
         if (OnJoystickEnd != null) OnJoystickEnd(direction);
     }

@@ -175,7 +175,15 @@ namespace UnityEngine
             if (pen.y <= pen.x && pen.y <= pen.z || d.y > 0 && pen.y < 0.5f)
             {
                 body.transform.position += new Vector3(0, d.y >= 0 ? pen.y : -pen.y, 0);
-                if (d.y >= 0 ? v.y < 0 : v.y > 0) v.y = 0;
+                if (d.y >= 0 ? v.y < 0 : v.y > 0) v.y = d.y >= 0 ? Math.Min(pen.y / Time.fixedDeltaTime, 0.5f) : 0f;
+                if (d.y >= 0)
+                {
+                    // Friction of Unity's default material (0.6) slows a body sliding on what it stands on.
+                    var h = new Vector3(v.x, 0, v.z);
+                    float slow = Math.Min(h.magnitude, 0.6f * -gravity.y * Time.fixedDeltaTime);
+                    h = h.magnitude > 0f ? h * (1f - slow / h.magnitude) : h;
+                    v.x = h.x; v.z = h.z;
+                }
             }
             else if (pen.x <= pen.z) { body.transform.position += new Vector3(d.x >= 0 ? pen.x : -pen.x, 0, 0); v.x = 0; }
             else { body.transform.position += new Vector3(0, 0, d.z >= 0 ? pen.z : -pen.z); v.z = 0; }
