@@ -33,6 +33,7 @@ public static partial class MainScene
 		ui.staminaBar = Bar("Stamina", h, 150, 590);
 		ui.levelProgressBar = Bar("LevelProgress", h, 640, 700);
 		ui.eatProgressBar = Bar("EatProgress", ui.eatButton.transform, 0, 30);
+		ui.eatProgressBar.fillAmount = 0f;
 		ui.levelText = Label("Level", h, 560, 700);
 		ui.currencyText = Label("Currency", h, 720, 700);
 		ui.instructionsText = Label("Instructions", h, 640, 100);

@@ -21,7 +21,7 @@ public static partial class MainScene
 	{
 		Collider<BoxCollider>(Tagged(Obj("Terrain", null, new Vector3(0, -0.5f, 50)), "Terrain", "Ground"), new Vector3(600, 1, 500), Vector3.zero);
 		Collider<BoxCollider>(Tagged(Obj("Water", null, new Vector3(-70, -0.5f, 0)), "Water", "Ground"), new Vector3(40, 1, 60), Vector3.zero);
-		Collider<BoxCollider>(Tagged(Obj("Lava", null, new Vector3(0, -0.4f, -12)), "Lava"), new Vector3(8, 1, 6), Vector3.zero);
+		Collider<BoxCollider>(Tagged(Obj("Lava", null, new Vector3(25, -0.4f, -10)), "Lava"), new Vector3(10, 1, 30), Vector3.zero);
 		gc.groundLayer = LayerMask.GetMask("Ground");
 		gc.enemyLayer = LayerMask.GetMask("Enemy");
 		gc.playerSpawnPoints = new[] { Obj("SpawnPoint", null, SpawnPoint).transform };
@@ -50,7 +50,7 @@ public static partial class MainScene
 		var guards = new[] { Enemy(null, "RaptorGuard1", new Vector3(-10, 0, 160), false, true, 100), Enemy(null, "RaptorGuard2", new Vector3(10, 0, 160), false, true, 100) };
 		var boss = Enemy(null, "RaptorBoss", new Vector3(0, 0, 170), false, true, 300);
 		Add<EnemyBossActions>(boss.gameObject, b => { b.bossType = BossType.kRaptor; b.guardingEnemies = guards; b.message = "Boss defeated!"; });
-		var wolf = Enemy(null, "Wolf", new Vector3(60, 0, -60), false, true, 100);
+		var wolf = Enemy(null, "Wolf", new Vector3(0, 0, -45), false, true, 100);
 		wolf.isPlacedDirectly = false;
 		wolf.gameObject.AddComponent<EnemyRegenerate>();
 	}
@@ -101,7 +101,7 @@ public static partial class MainScene
 	static GameObject Thrown(Transform prefabs, string name, string tag)
 	{
 		var go = Tagged(Obj(name, prefabs, typeof(Rigidbody), typeof(AudioSource)), tag);
-		Add<Rigidbody>(go, r => { r.mass = 2f; r.isKinematic = true; });
+		Add<Rigidbody>(go, r => { r.mass = 3f; r.isKinematic = true; });
 		Collider<BoxCollider>(go, Vector3.one * 0.5f, Vector3.zero).enabled = false;
 		go.GetComponent<AudioSource>().clip = Clip(name + "_whoosh");
 		return go;

@@ -64,6 +64,7 @@ namespace UnityEngine
         [SerializeField] RuntimeAnimatorController m_Controller;
         readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
         string state = "Idle";
+        readonly List<string> pending = new List<string>();
         float stateTime;
         static readonly List<Animator> animators = new List<Animator>();
 
@@ -71,7 +72,14 @@ namespace UnityEngine
         public AnimatorUpdateMode updateMode { get; set; }
         public AnimatorCullingMode cullingMode { get; set; }
 
-        public void SetTrigger(string name) { Enter(name); }
+        /// <summary>Enters the trigger's state at once, unless a clip that does not loop is still playing:
+        /// then the trigger waits, in the order triggers came, until that clip ends.</summary>
+        public void SetTrigger(string name)
+        {
+            AnimationClip clip = Clip;
+            if (clip != null && !clip.isLooping && stateTime < clip.length) { if (!pending.Contains(name)) pending.Add(name); }
+            else Enter(name);
+        }
         public void SetBool(string name, bool value) { parameters[name] = value; }
         public bool GetBool(string name) { object v; return parameters.TryGetValue(name, out v) && (bool)v; }
         public void SetFloat(string name, float value) { parameters[name] = value; }
@@ -89,6 +97,7 @@ namespace UnityEngine
         void Enter(string newState)
         {
             if (m_Controller == null || m_Controller.ClipFor(newState) == null) return;
+            pending.Remove(newState);
             state = newState;
             stateTime = 0f;
         }
@@ -112,8 +121,10 @@ namespace UnityEngine
                 if (e.time > from - (from == 0f ? 1e-6f : 0f) && e.time <= stateTime && state == current)
                     gameObject.SendMessage(e.functionName, e.stringParameter);
             if (state != current || stateTime < clip.length) return;
-            if (clip.isLooping) stateTime -= clip.length;
-            else if (state != "Idle" && m_Controller.ClipFor("Idle") != null) Enter("Idle");
+            if (clip.isLooping) { stateTime -= clip.length; return; }
+            string next = pending.Count > 0 ? pending[0] : "Idle";
+            pending.Remove(next);
+            Enter(next);
         }
     }
 }

@@ -132,7 +132,7 @@ namespace UnityEngine
     {
         public static Vector3 gravity = new Vector3(0, -9.81f, 0);
         public const int DefaultRaycastLayers = -5;
-        static HashSet<KeyValuePair<Collider, Collider>> contacts = new HashSet<KeyValuePair<Collider, Collider>>();
+        static Dictionary<KeyValuePair<Collider, Collider>, bool> contacts = new Dictionary<KeyValuePair<Collider, Collider>, bool>();
 
         static List<Collider> Active()
         {
@@ -150,20 +150,22 @@ namespace UnityEngine
             float dt = Time.fixedDeltaTime;
             foreach (Rigidbody rb in Engine.FindAll<Rigidbody>().ToList()) rb.Step(dt);
             List<Collider> all = Active();
-            var now = new HashSet<KeyValuePair<Collider, Collider>>();
+            var now = new Dictionary<KeyValuePair<Collider, Collider>, bool>();
             for (int i = 0; i < all.Count; i++)
                 for (int j = i + 1; j < all.Count; j++)
                 {
                     Collider a = all[i], b = all[j];
                     Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
                     if ((ra == null && rb == null) || ra == rb || !Tags.Collide(a.gameObject.layer, b.gameObject.layer) || !Overlap(a.bounds, b.bounds)) continue;
-                    now.Add(new KeyValuePair<Collider, Collider>(a, b));
-                    if (a.isTrigger || b.isTrigger) continue;
+                    bool trigger = a.isTrigger || b.isTrigger;
+                    now[new KeyValuePair<Collider, Collider>(a, b)] = trigger;
+                    if (trigger) continue;
                     if (ra != null && !ra.isKinematic && (rb == null || rb.isKinematic)) PushOut(ra, a, b);
                     else if (rb != null && !rb.isKinematic && (ra == null || ra.isKinematic)) PushOut(rb, b, a);
                 }
-            foreach (var p in now) Tell(p, contacts.Contains(p) ? "Stay" : "Enter");
-            foreach (var p in contacts) if (!now.Contains(p) && p.Key && p.Value) Tell(p, "Exit");
+            // A pair that turns from touching into a trigger (or back) ends one contact and starts the other.
+            foreach (var p in contacts) if ((!now.ContainsKey(p.Key) || now[p.Key] != p.Value) && p.Key.Key && p.Key.Value) Tell(p.Key, "Exit", p.Value);
+            foreach (var p in now) Tell(p.Key, contacts.ContainsKey(p.Key) && contacts[p.Key] == p.Value ? "Stay" : "Enter", p.Value);
             contacts = now;
         }
 
@@ -190,9 +192,8 @@ namespace UnityEngine
             body.velocity = v;
         }
 
-        static void Tell(KeyValuePair<Collider, Collider> p, string phase)
+        static void Tell(KeyValuePair<Collider, Collider> p, string phase, bool trigger)
         {
-            bool trigger = p.Key.isTrigger || p.Value.isTrigger;
             Notify(p.Key, p.Value, phase, trigger);
             Notify(p.Value, p.Key, phase, trigger);
         }
