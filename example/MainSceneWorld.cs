@@ -48,7 +48,7 @@ public static partial class MainScene
 		gc.ambushController = Add<AmbushController>(Obj("AmbushController", null), a => { a.ambushEnemyPrefabs = new[] { boar, eagle }; a.ambushTime = 0.5f; a.runAwayDelayInSeconds = 15f; });
 
 		var guards = new[] { Enemy(null, "RaptorGuard1", new Vector3(-10, 0, 160), false, true, 100), Enemy(null, "RaptorGuard2", new Vector3(10, 0, 160), false, true, 100) };
-		var boss = Enemy(null, "RaptorBoss", new Vector3(0, 0, 170), false, true, 300);
+		var boss = Enemy(null, "RaptorBoss", new Vector3(0, 0, 170), false, true, 150);
 		Add<EnemyBossActions>(boss.gameObject, b => { b.bossType = BossType.kRaptor; b.guardingEnemies = guards; b.message = "Boss defeated!"; });
 		var wolf = Enemy(null, "Wolf", new Vector3(0, 0, -45), false, true, 100);
 		wolf.isPlacedDirectly = false;

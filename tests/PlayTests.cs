@@ -55,13 +55,14 @@ public class PlayTests
 		Play.Stick(0, 100, 1f);
 		Assert.InRange(player.transform.position.z - z, 2 * ran - 1f, 2 * ran + 1f);
 		Assert.InRange(Play.Fill("Canvas/GameUI/Stamina"), 0.85f, 0.95f);
+		Play.Stick(-100, 0, 1.1f);
 		Game.Do("hold Canvas/GameUI/Joystick");
 		Game.Do("drag 150 250");
 		Game.Wait(9f);
 		Assert.InRange(Play.Fill("Canvas/GameUI/Stamina"), 0f, 0.05f);
-		z = player.transform.position.z;
+		float x = player.transform.position.x;
 		Game.Wait(1f);
-		Assert.InRange(player.transform.position.z - z, ran - 1f, 1.5f * ran);
+		Assert.InRange(x - player.transform.position.x, ran - 1f, 1.5f * ran);
 		Game.Do("release Canvas/GameUI/Joystick");
 		Game.Do("release Canvas/GameUI/FastRunButton");
 		Game.Wait(2f);

@@ -160,8 +160,10 @@ namespace UnityEngine
                     bool trigger = a.isTrigger || b.isTrigger;
                     now[new KeyValuePair<Collider, Collider>(a, b)] = trigger;
                     if (trigger) continue;
-                    if (ra != null && !ra.isKinematic && (rb == null || rb.isKinematic)) PushOut(ra, a, b);
-                    else if (rb != null && !rb.isKinematic && (ra == null || ra.isKinematic)) PushOut(rb, b, a);
+                    bool da = ra != null && !ra.isKinematic, db = rb != null && !rb.isKinematic;
+                    // Of two moving bodies, the lighter one gives way.
+                    if (da && (!db || ra.mass <= rb.mass)) PushOut(ra, a, b);
+                    else if (db) PushOut(rb, b, a);
                 }
             // A pair that turns from touching into a trigger (or back) ends one contact and starts the other.
             foreach (var p in contacts) if ((!now.ContainsKey(p.Key) || now[p.Key] != p.Value) && p.Key.Key && p.Key.Value) Tell(p.Key, "Exit", p.Value);
