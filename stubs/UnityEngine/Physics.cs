@@ -55,9 +55,15 @@ namespace UnityEngine
             }
         }
 
+        internal bool isGrounded;
+
         internal void Step(float dt)
         {
             if (m_IsKinematic) return;
+            // A slow body on what it stands on sleeps for the step, with no velocity at all.
+            bool isResting = isGrounded && myVelocity.sqrMagnitude < 0.0625f;
+            isGrounded = false;
+            if (isResting) { myVelocity = Vector3.zero; return; }
             if (m_UseGravity) myVelocity += Physics.gravity * dt;
             if ((m_Constraints & RigidbodyConstraints.FreezePositionX) != 0) myVelocity.x = 0;
             if ((m_Constraints & RigidbodyConstraints.FreezePositionY) != 0) myVelocity.y = 0;
@@ -182,6 +188,7 @@ namespace UnityEngine
                 if (d.y >= 0 ? v.y < 0 : v.y > 0) v.y = d.y >= 0 ? Math.Min(pen.y / Time.fixedDeltaTime, 0.5f) : 0f;
                 if (d.y >= 0)
                 {
+                    body.isGrounded = true;
                     // Friction of Unity's default material (0.6) slows a body sliding on what it stands on.
                     var h = new Vector3(v.x, 0, v.z);
                     float slow = Math.Min(h.magnitude, 0.6f * -gravity.y * Time.fixedDeltaTime);
