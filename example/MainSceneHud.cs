@@ -47,6 +47,7 @@ public static partial class MainScene
 		ui.gameMiniMapObj = Hidden(UI("MiniMap", h, 1150, 500, typeof(bl_MiniMap)));
 		ui.inGameMiniMap = ui.gameMiniMapObj.GetComponent<bl_MiniMap>();
 		ui.portButton = UI("PortButton", h, 1100, 600, typeof(Image), typeof(Button), typeof(PortalButton)).GetComponent<PortalButton>();
+		Btn("PortsButton", h, 1000, 600, "Ports", () => ui.portButton.gameObject.SetActive(true));
 		ui.pausePopup = Dialog<PausePopup>("PausePopup", canvas, p => { Btn("YesButton", p.transform, -100, 0, "Yes", p.OnYesPressed); Btn("NoButton", p.transform, 100, 0, "No", p.OnNoPressed); });
 		ui.rideAskPopup = Dialog<RideAskPopup>("RideAskPopup", canvas, p => { Btn("YesButton", p.transform, -100, 0, "Yes", p.OnYesPressed); Btn("NoButton", p.transform, 100, 0, "No", p.OnNoPressed); });
 		ui.gameOverPopup = Dialog<GameOverPopup>("GameOverPopup", canvas, p =>
@@ -104,6 +105,7 @@ public static partial class MainScene
 		mapCamera.orthographicSize = 250f;
 		var icon = UI("MapIcon", prefabs, 0, 0, typeof(Image), typeof(bl_IconItem)).GetComponent<bl_IconItem>();
 		icon.InfoText = Label("Info", icon.transform, 0, -20);
+		mapIcon = icon.gameObject;
 		return Add<FullScreenMap>(go, m => { m.iconsParent = icons.transform; m.fullScreenMapCamera = mapCamera; m.buttonItemPrefab = icon; m.playerIconRect = Picture("PlayerIcon", icons.transform, 0, 0, "map_player").GetComponent<RectTransform>(); });
 	}
 }

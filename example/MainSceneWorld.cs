@@ -26,9 +26,6 @@ public static partial class MainScene
 		gc.enemyLayer = LayerMask.GetMask("Enemy");
 		gc.playerSpawnPoints = new[] { Obj("SpawnPoint", null, SpawnPoint).transform };
 		gc.portPoints = new[] { Obj("PortPoint1", null, new Vector3(0, 0.5f, 80)).transform, Obj("PortPoint2", null, new Vector3(-80, 0.5f, 0)).transform };
-		gc.shelters = new Shelter[0];
-		gc.tamedAnimalPrefabs = new TamedAnimal[0];
-		gc.tamedCharacters = new GameObject[0];
 		gc.cutSceneCamera = Hidden(Obj("CutSceneCamera", null, typeof(Camera))).GetComponent<Camera>();
 
 		Add<CameraLocalController>(camera, c => { c.startingPos = new Vector3(0, 3, -6); c.startingEulerAngles = new Vector3(15, 0, 0); c.speed = 0.5f; });
@@ -39,6 +36,10 @@ public static partial class MainScene
 		gc.playerPrefab = Player(prefabs);
 		var anims = Controller("Player", playerStates);
 		gc.characters = new[] { Character(prefabs, "RaptorModel", anims, false), Character(prefabs, "RexModel", anims, false) };
+		var ride = Character(prefabs, "StegoRide", anims, true);
+		ride.GetComponent<PlayerModelDetails>().animalRideClip = Clip("stego_ride", 3f);
+		Add<Rider>(Obj("Rider", ride.transform, new Vector3(0, 2, 0), typeof(Animator))).GetComponent<Animator>().runtimeAnimatorController = Controller("Rider", "Idle:1:loop");
+		gc.tamedCharacters = new[] { ride };
 
 		var generator = Obj("EnemyGenerator", null, typeof(EnemyGenerator), typeof(LocalEnemyGenerator));
 		var boar = Enemy(prefabs, "Boar", Vector3.zero, false, false, 100);
@@ -47,9 +48,6 @@ public static partial class MainScene
 		gc.localEnemyGenerator = Add<LocalEnemyGenerator>(generator, l => l.enemyGenerator = generator.GetComponent<EnemyGenerator>());
 		gc.ambushController = Add<AmbushController>(Obj("AmbushController", null), a => { a.ambushEnemyPrefabs = new[] { boar, eagle }; a.ambushTime = 0.5f; a.runAwayDelayInSeconds = 15f; });
 
-		var guards = new[] { Enemy(null, "RaptorGuard1", new Vector3(-10, 0, 160), false, true, 100), Enemy(null, "RaptorGuard2", new Vector3(10, 0, 160), false, true, 100) };
-		var boss = Enemy(null, "RaptorBoss", new Vector3(0, 0, 170), false, true, 150);
-		Add<EnemyBossActions>(boss.gameObject, b => { b.bossType = BossType.kRaptor; b.guardingEnemies = guards; b.message = "Boss defeated!"; });
 		var wolf = Enemy(null, "Wolf", new Vector3(0, 0, -45), false, true, 100);
 		wolf.isPlacedDirectly = false;
 		wolf.gameObject.AddComponent<EnemyRegenerate>();

@@ -90,8 +90,7 @@ public class GameController : MonoBehaviour
         AdManager.OnMuteAudioSources += soundManager.MuteBackgroundSources;
         todTime.OnPlayBackgroundSound = delegate(bool isNight)
         {
-            // The callback's isNight argument is assigned to IsDay as is.
-            soundManager.IsDay = isNight;
+            soundManager.IsDay = !isNight;
         };
 	}
 

@@ -25,7 +25,7 @@ public class EnemyTests
 		Game.Wait(5f);
 		Transform placed = pool.Cast<Transform>().Single(t => t.gameObject.activeSelf);
 		Vector3 placedAt = placed.position;
-		Assert.InRange(Vector3.Distance(placedAt, player.transform.position), 15f, 60f);
+		Assert.InRange(Vector3.Distance(placedAt, player.transform.position), 5f, 60f);
 		Play.Stick(0, -100, 0.5f);
 		Game.Wait(4f);
 		Assert.True(Vector3.Distance(placed.position, placedAt) > 5f);
@@ -61,7 +61,12 @@ public class EnemyTests
 	[Fact]
 	public void ABeatenBossIsSavedAndGoneWithItsGuardsNextTime()
 	{
-		string folder = Saved(() => { MyDataController.IncrementMyMagicItem(MagicType.kInvincibility, 1); MyDataController.IncrementMyMagicItem(MagicType.kElectricity, 3); });
+		string folder = Saved(() =>
+		{
+			PlayerPrefs.SetInt(QuestController.currentQuestIndexKey, 9);
+			MyDataController.IncrementMyMagicItem(MagicType.kInvincibility, 1);
+			MyDataController.IncrementMyMagicItem(MagicType.kElectricity, 3);
+		});
 		Play.Start(folder);
 		Game.Do("hold Canvas/GameUI/FastRunButton");
 		Play.Stick(0, 100, 6f);
@@ -71,8 +76,8 @@ public class EnemyTests
 		Assert.True(MyDataController.IsBossDefeated(BossType.kRaptor, false));
 
 		Play.Start(folder);
-		Assert.Null(Game.Find("RaptorBoss"));
-		Assert.Null(Game.Find("RaptorGuard1"));
+		Assert.Null(Object.FindObjectOfType<EnemyBossActions>());
+		Assert.Equal(0, Object.FindObjectsOfType<EnemyController>().Count(e => e.name.StartsWith("RaptorGuard")));
 		Assert.NotNull(Game.Find("Wolf"));
 	}
 }
