@@ -25,12 +25,15 @@ public class bl_MiniMapItem : MonoBehaviour
     public Transform Target;
     public Vector3 OffSet;
     bl_IconItem icon;
+    bool isDestroyed;
 
-    void Start()
+    void Start() { if (Target == null) Target = transform; }
+
+    // The icon is made once a mini map is on screen.
+    void Update()
     {
-        if (Target == null) Target = transform;
-        bl_MiniMap map = FindObjectOfType<bl_MiniMap>();
-        if (GraphicPrefab == null || map == null) return;
+        bl_MiniMap map = icon == null ? FindObjectOfType<bl_MiniMap>() : null;
+        if (GraphicPrefab == null || map == null || isDestroyed) return;
         GameObject obj = Instantiate(GraphicPrefab);
         obj.transform.SetParent(map.transform);
         icon = obj.GetComponent<bl_IconItem>();
@@ -43,6 +46,7 @@ public class bl_MiniMapItem : MonoBehaviour
     {
         if (icon != null) icon.DestroyIcon(inmediate);
         icon = null;
+        isDestroyed = true;
     }
 
     void OnDestroy() { DestroyItem(true); }
