@@ -32,6 +32,7 @@ public static partial class MainScene
 		gc.gameUI = Hud(gc, canvas, prefabs);
 		World(gc, prefabs, camera);
 		Quests(gc, prefabs);
+		Tools(gc, prefabs);
 	}
 
 	static SoundManager Sound(GameObject host, Camera camera)

@@ -77,7 +77,7 @@ public static partial class MainScene
 			d.waterTrailEffect = Hidden(Obj("WaterTrail", p.transform, typeof(TrailRenderer)));
 			d.turboWaterTrailEffect = new GameObject[0];
 		});
-		Add<ActionEffectHandler>(p, e => { e.takeDamageEffectPrefab = Effect(prefabs, "HitEffect"); e.effectsParentTransform = p.transform; });
+		Add<ActionEffectHandler>(p, e => { e.takeDamageEffectPrefab = Flash(prefabs, "HitEffect"); e.effectsParentTransform = p.transform; });
 		return p;
 	}
 
@@ -89,6 +89,9 @@ public static partial class MainScene
 	}
 
 	static GameObject Effect(Transform prefabs, string name) { return Obj(name, prefabs, typeof(ParticleSystem)); }
+
+	/// <summary>An effect that hides itself a second after it is shown.</summary>
+	static GameObject Flash(Transform prefabs, string name) { return Obj(name, prefabs, typeof(ParticleSystem), typeof(DisableGameObject)); }
 
 	static MagicBall Ball(Transform prefabs, string name)
 	{

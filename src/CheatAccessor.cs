@@ -14,18 +14,20 @@ public class CheatAccessor : MonoBehaviour
     }
 
     /// <summary>
-    /// Subscribes on enable and unsubscribes on disable, so the suite opens only while this object
-    /// is active.
+    /// Subscribes on enable and unsubscribes on disable, so the suite opens and failures are
+    /// reported only while this object is active.
     /// </summary>
     private void OnEnable()
     {
         AssignUnlocker();
         unlocker.OnCheatSuccess += OnCheatSuccess;
+        unlocker.OnCheatFailed += OnCheatFailed;
     }
 
     private void OnDisable()
     {
         unlocker.OnCheatSuccess -= OnCheatSuccess;
+        unlocker.OnCheatFailed -= OnCheatFailed;
     }
 
     void AssignUnlocker()
@@ -43,8 +45,8 @@ public class CheatAccessor : MonoBehaviour
         Heyzap.HeyzapAds.ShowMediationTestSuite();
     }
 
-    void OnCheatFailed()
+    void OnCheatFailed(string reason)
     {
-        print("Cheat Seq Failed");
+        print("Cheat Seq Failed: " + reason);
     }
 }

@@ -48,6 +48,7 @@ namespace UnityEngine
 
         internal static void Clear()
         {
+            DG.Tweening.DOTween.KillAll();
             foreach (GameObject go in roots.Where(r => !r.isAsset).ToList()) DestroyNow(go);
             toDestroy.Clear();
         }
@@ -284,6 +285,7 @@ namespace UnityEngine
             AudioSource.Tick(Time.deltaTime);
             DG.Tweening.DOTween.Tick(Time.deltaTime, Time.unscaledDeltaTime);
             Call("LateUpdate");
+            Call("OnGUI");
             EndOfFrame();
         }
 

@@ -30,7 +30,6 @@ namespace UnityEngine
             Screen.height = screenHeight;
             quitRequested = false;
             pressed = null;
-            DG.Tweening.DOTween.KillAll();
             Heyzap.PretendAd.ResetAll();
             Facebook.Unity.FB.Reset();
         }
