@@ -6,16 +6,6 @@ using Xunit;
 
 public class DialogTests
 {
-	static string Output(Action run)
-	{
-		var output = new StringWriter();
-		var original = Console.Out;
-		Console.SetOut(output);
-		try { run(); }
-		finally { Console.SetOut(original); }
-		return output.ToString();
-	}
-
 	[Fact]
 	public void PauseStopsTimeAndYesSavesAndReturnsToTheMenu()
 	{
@@ -71,10 +61,7 @@ public class DialogTests
 		Assert.Equal(1f, Time.timeScale);
 		Assert.False(Game.Shown("Canvas/PausePopup"));
 
-		string folder = Game.NewFolder();
-		Host.Start(folder, 1);
-		MyDataController.PurchaseRemoveAds();
-		Play.Start(folder);
+		Play.Start(Game.Saved(MyDataController.PurchaseRemoveAds));
 		Game.Wait(62f);
 		Assert.False(Game.Shown("Canvas/GameUI/AdCountdown"));
 	}
@@ -83,7 +70,7 @@ public class DialogTests
 	public void TheBackKeyExitsTheMenuPausesAndClosesDialogs()
 	{
 		Game.Launch();
-		Assert.Contains("com.crazy.craft.Ads.exitGame()", Output(() => Game.Do("key Escape")));
+		Assert.Contains("com.crazy.craft.Ads.exitGame()", Game.Output(() => Game.Do("key Escape")));
 		Game.Tap("Canvas/MainUI/OfflineButton");
 		Game.Wait(1.5f);
 		Game.Do("key Escape");
@@ -101,7 +88,7 @@ public class DialogTests
 	public void TheTapSequenceAndPasswordOpenTheAdTestSuite()
 	{
 		Game.Launch();
-		string said = Output(() =>
+		string said = Game.Output(() =>
 		{
 			foreach (string tap in new[] { "10 700", "10 700", "640 360" }) { Game.Do("touch " + tap); Game.Do("lift"); }
 			foreach (string tap in new[] { "10 700", "10 700", "1270 10" }) { Game.Do("touch " + tap); Game.Do("lift"); }

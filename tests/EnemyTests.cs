@@ -6,19 +6,10 @@ using Xunit;
 
 public class EnemyTests
 {
-	static string Saved(System.Action saved)
-	{
-		string folder = Game.NewFolder();
-		Host.Start(folder, 1);
-		saved();
-		PlayerPrefs.Save();
-		return folder;
-	}
-
 	[Fact]
 	public void PastThePlacementQuestEnemiesComeAroundThePlayerAndAmbushesRunAway()
 	{
-		var player = Play.Start(Saved(() => PlayerPrefs.SetInt(QuestController.currentQuestIndexKey, 1)));
+		var player = Play.Start(Game.Saved(() => PlayerPrefs.SetInt(QuestController.currentQuestIndexKey, 1)));
 		Transform pool = Game.Find("EnemyPool").transform;
 		Assert.Equal(5, pool.childCount);
 		Assert.Equal(0, pool.Cast<Transform>().Count(t => t.gameObject.activeSelf));
@@ -61,7 +52,7 @@ public class EnemyTests
 	[Fact]
 	public void ABeatenBossIsSavedAndGoneWithItsGuardsNextTime()
 	{
-		string folder = Saved(() =>
+		string folder = Game.Saved(() =>
 		{
 			PlayerPrefs.SetInt(QuestController.currentQuestIndexKey, 9);
 			MyDataController.IncrementMyMagicItem(MagicType.kInvincibility, 1);

@@ -37,12 +37,7 @@ public class FightTests
 	[Fact]
 	public void MagicDamagesEnemiesAndUsesItsItems()
 	{
-		string folder = Game.NewFolder();
-		Host.Start(folder, 1);
-		MyDataController.IncrementMyMagicItem(MagicType.kElectricity, 1);
-		MyDataController.IncrementMyMagicItem(MagicType.kInvincibility, 1);
-		PlayerPrefs.Save();
-		MeetTheWolf(folder);
+		MeetTheWolf(Game.Saved(() => { MyDataController.IncrementMyMagicItem(MagicType.kElectricity, 1); MyDataController.IncrementMyMagicItem(MagicType.kInvincibility, 1); }));
 		Assert.False(Game.Shown("Canvas/GameUI/FireBallButton"));
 
 		Game.Tap("Canvas/GameUI/InvincibilityButton");
@@ -63,11 +58,7 @@ public class FightTests
 	[Fact]
 	public void AThrownFireballExplodesOnEnemiesWhereItLands()
 	{
-		string folder = Game.NewFolder();
-		Host.Start(folder, 1);
-		MyDataController.IncrementMyMagicItem(MagicType.kFireball, 2);
-		PlayerPrefs.Save();
-		MeetTheWolf(folder);
+		MeetTheWolf(Game.Saved(() => MyDataController.IncrementMyMagicItem(MagicType.kFireball, 2)));
 		Game.Tap("Canvas/GameUI/FireBallButton");
 		Game.Wait(1f);
 		Assert.Equal(1f, Game.Get<Image>("Wolf/HealthBar/Fill").fillAmount);

@@ -17,6 +17,19 @@ public static class Game
 {
 	public static string NewFolder() { return Path.Combine(Path.GetTempPath(), "game-" + Path.GetRandomFileName()); }
 
+	/// <summary>A fresh save folder holding what the given calls save, as earlier games would have left it.</summary>
+	public static string Saved(Action saved)
+	{
+		string folder = NewFolder();
+		Host.Start(folder, 1);
+		saved();
+		PlayerPrefs.Save();
+		return folder;
+	}
+
+	/// <summary>A fresh save folder whose next quest is the given one.</summary>
+	public static string AtQuest(int index) { return Saved(() => PlayerPrefs.SetInt(QuestController.currentQuestIndexKey, index)); }
+
 	public static string Launch(string folder = null, int seed = 1)
 	{
 		folder = folder ?? NewFolder();
@@ -39,6 +52,17 @@ public static class Game
 		string said = Program.Run(command);
 		Host.Frame();
 		return said;
+	}
+
+	/// <summary>What the game and the stand-ins print while the given steps run.</summary>
+	public static string Output(Action run)
+	{
+		var output = new StringWriter();
+		var original = Console.Out;
+		Console.SetOut(output);
+		try { run(); }
+		finally { Console.SetOut(original); }
+		return output.ToString();
 	}
 
 	public static void Wait(float seconds) { Host.Run(seconds); }

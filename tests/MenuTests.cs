@@ -7,13 +7,7 @@ public class MenuTests
 	[Fact]
 	public void LaunchOpensTheMenuWithSavedData()
 	{
-		string folder = Game.NewFolder();
-		Host.Start(folder, 1);
-		MyDataController.SetMyName("Rex");
-		MyDataController.UpdateScore(120, 7);
-		PlayerPrefs.Save();
-
-		Game.Launch(folder);
+		Game.Launch(Game.Saved(() => { MyDataController.SetMyName("Rex"); MyDataController.UpdateScore(120, 7); }));
 
 		Assert.Equal(2, PlayerPrefs.GetInt("QualityKey"));
 		Assert.Equal(50f, QualitySettings.shadowDistance);

@@ -5,19 +5,10 @@ using Xunit;
 
 public class PlayTests
 {
-	static string Saved(System.Action saved)
-	{
-		string folder = Game.NewFolder();
-		Host.Start(folder, 1);
-		saved();
-		PlayerPrefs.Save();
-		return folder;
-	}
-
 	[Fact]
 	public void StartingAGameSpawnsTheChosenCharacterAndOpensTheHud()
 	{
-		string folder = Saved(() => { MyDataController.PurchaseCharacter(1); MyDataController.SetMyCurrentCharacter(1); MyDataController.UnlockWeapon(); });
+		string folder = Game.Saved(() => { MyDataController.PurchaseCharacter(1); MyDataController.SetMyCurrentCharacter(1); MyDataController.UnlockWeapon(); });
 		Game.Launch(folder);
 		Game.Tap("Canvas/MainUI/OfflineButton");
 		var player = Object.FindObjectOfType<PlayerController>();

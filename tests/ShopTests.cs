@@ -6,19 +6,10 @@ using Xunit;
 
 public class ShopTests
 {
-	static string LaunchWith(Action saved)
-	{
-		string folder = Game.NewFolder();
-		Host.Start(folder, 1);
-		saved();
-		PlayerPrefs.Save();
-		return Game.Launch(folder);
-	}
-
 	[Fact]
 	public void CharactersAndTattoosAreUnlockedWithPoints()
 	{
-		LaunchWith(() => MyDataController.IncrementPoints(2500));
+		Game.Launch(Game.Saved(() => MyDataController.IncrementPoints(2500)));
 		Game.Tap("Canvas/MainUI/CreatureButton");
 		Assert.True(Game.Shown("Canvas/CharacterEditor/Options/Option1/ico_locked"));
 
@@ -44,11 +35,11 @@ public class ShopTests
 	[Fact]
 	public void UpgradesDoubleInPriceUntilTheCap()
 	{
-		LaunchWith(() =>
+		Game.Launch(Game.Saved(() =>
 		{
 			MyDataController.IncrementPoints(100000);
 			for (int i = 0; i < 8; i++) MyDataController.IncrementUpgradeValue(UpgradeType.kStamina);
-		});
+		}));
 		Game.Tap("Canvas/MainUI/Tabs/UpgradesTab");
 		Assert.Equal("100 AP", Game.Text("Canvas/MainUI/Upgrades/kStrength/Price"));
 		Game.Tap("Canvas/MainUI/Upgrades/kStrength/UpgradeButton");
@@ -66,7 +57,7 @@ public class ShopTests
 	[Fact]
 	public void MagicIsBoughtOnlyOnceUnlockedAndPaidFor()
 	{
-		LaunchWith(() => { MyDataController.IncrementPoints(400); MyDataController.UnlockMagicItem(MagicType.kIceBall); });
+		Game.Launch(Game.Saved(() => { MyDataController.IncrementPoints(400); MyDataController.UnlockMagicItem(MagicType.kIceBall); }));
 		Game.Tap("Canvas/MainUI/Tabs/UpgradesTab");
 		Assert.Equal("Locked", Game.Text("Canvas/MainUI/Upgrades/kFireball/Price"));
 		Assert.Contains("nothing to do", Game.Do("tap Canvas/MainUI/Upgrades/kFireball/BuyButton"));
@@ -83,9 +74,7 @@ public class ShopTests
 	public void GetPointsRewardsAWatchedVideoOnly()
 	{
 		Game.Launch();
-		var output = new StringWriter();
-		Console.SetOut(output);
-		try
+		string said = Game.Output(() =>
 		{
 			Game.Tap("Canvas/MainUI/GetPointsButton");
 			Game.Tap("Canvas/MainUI/GetPoints/Free/WatchVideoButton");
@@ -106,23 +95,22 @@ public class ShopTests
 			Game.Tap("Canvas/MainUI/GetPoints/Free/ShareButton");
 			Game.Tap("Canvas/MainUI/GetPoints/Free/LikeButton");
 			Game.Tap("Canvas/MainUI/RateButton");
-		}
-		finally { Console.SetOut(new StreamWriter(Console.OpenStandardOutput()) { AutoFlush = true }); }
-		Assert.Contains("Share: Come check out", output.ToString());
-		Assert.Contains("OpenURL: https://www.facebook.com/examplegamestudio/", output.ToString());
-		Assert.Contains("OpenURL: market://details?id=com.quatalin.tamed.jurassic", output.ToString());
+		});
+		Assert.Contains("Share: Come check out", said);
+		Assert.Contains("OpenURL: https://www.facebook.com/examplegamestudio/", said);
+		Assert.Contains("OpenURL: market://details?id=com.quatalin.tamed.jurassic", said);
 	}
 
 	[Fact]
 	public void CraftingUnlocksAMagicOnceItsItemsAreCollected()
 	{
-		LaunchWith(() =>
+		Game.Launch(Game.Saved(() =>
 		{
 			MyDataController.UnlockCraftItem(CraftItemType.kFireBook);
 			MyDataController.UnlockCraftItem(CraftItemType.kFirePotion);
 			MyDataController.UnlockCraftItem(CraftItemType.kFireMushroom);
 			MyDataController.UnlockCraftItem(CraftItemType.kIceBook);
-		});
+		}));
 		Game.Tap("Canvas/MainUI/Tabs/UpgradesTab");
 		Game.Wait(0.3f);
 		Assert.True(Game.Shown("Canvas/MainUI/Upgrades/CraftkFireball/CraftButton/active"));
@@ -137,7 +125,7 @@ public class ShopTests
 	[Fact]
 	public void ResettingBossesAfterAWinRestartsThemFromQuest19()
 	{
-		LaunchWith(() => { MyDataController.ActivateResetBosses(); MyDataController.DefeatBoss(BossType.kRaptor, true); });
+		Game.Launch(Game.Saved(() => { MyDataController.ActivateResetBosses(); MyDataController.DefeatBoss(BossType.kRaptor, true); }));
 		Game.Tap("Canvas/MainUI/ResetBossesButton");
 		Assert.False(MyDataController.IsBossDefeated(BossType.kRaptor, true));
 		Assert.Equal(19, PlayerPrefs.GetInt(QuestController.currentQuestIndexKey));

@@ -6,16 +6,6 @@ using Xunit;
 
 public class WorldTests
 {
-	static string AtQuest(int index, System.Action more = null)
-	{
-		string folder = Game.NewFolder();
-		Host.Start(folder, 1);
-		PlayerPrefs.SetInt(QuestController.currentQuestIndexKey, index);
-		if (more != null) more();
-		PlayerPrefs.Save();
-		return folder;
-	}
-
 	[Fact]
 	public void CompletingAQuestSavesAndStartsTheNextAndTheLastWinsTheGame()
 	{
@@ -27,7 +17,7 @@ public class WorldTests
 		Assert.Equal("Find the weapon", Game.Text("Canvas/GameUI/QuestTitle"));
 		Assert.Equal("3", Game.Text("Canvas/GameUI/MushroomButton/MushroomCount"));
 
-		Play.Start(AtQuest(9, () => MyDataController.DefeatBoss(BossType.kRaptor, false)));
+		Play.Start(Game.Saved(() => { PlayerPrefs.SetInt(QuestController.currentQuestIndexKey, 9); MyDataController.DefeatBoss(BossType.kRaptor, false); }));
 		Assert.Equal(10, PlayerPrefs.GetInt(QuestController.currentQuestIndexKey));
 		Assert.Equal("游戏胜利！", Game.Text("Canvas/GameUI/FlashingMessage"));
 		Assert.True(MyDataController.CanResetBosses());
@@ -37,12 +27,12 @@ public class WorldTests
 	[Fact]
 	public void TheWeaponAndMagicItemsAreSavedAndShown()
 	{
-		var player = Play.Start(AtQuest(1));
+		var player = Play.Start(Game.AtQuest(1));
 		Play.Stick(0, 100, 1f);
 		Assert.True(MyDataController.IsWeaponUnlocked());
 		Assert.True(player.transform.Find("RaptorModel(Clone)/Model/Weapon").gameObject.activeSelf);
 
-		Play.Start(AtQuest(8));
+		Play.Start(Game.AtQuest(8));
 		Play.Stick(0, 100, 1.2f);
 		Assert.True(GameController.SharedController().cutSceneCamera.gameObject.activeSelf);
 		Assert.False(MyDataController.IsCraftItemUnlocked(CraftItemType.kFireMushroom));
@@ -56,7 +46,7 @@ public class WorldTests
 	[Fact]
 	public void TheBonfireLightsOnceAndLogsBuildTheShelter()
 	{
-		Play.Start(AtQuest(4));
+		Play.Start(Game.AtQuest(4));
 		Assert.False(Game.Shown("Shelter1"));
 		Play.Stick(0, 100, 0.4f);
 		Game.Wait(1f);
@@ -80,19 +70,10 @@ public class WorldTests
 
 public class CompanionTests
 {
-	static string AtQuest(int index)
-	{
-		string folder = Game.NewFolder();
-		Host.Start(folder, 1);
-		PlayerPrefs.SetInt(QuestController.currentQuestIndexKey, index);
-		PlayerPrefs.Save();
-		return folder;
-	}
-
 	[Fact]
 	public void TheMateIsFoundAndFollowsInLaterGames()
 	{
-		string folder = AtQuest(5);
+		string folder = Game.AtQuest(5);
 		Play.Start(folder);
 		Play.Stick(0, 100, 1f);
 		Game.Wait(1f);
@@ -109,7 +90,7 @@ public class CompanionTests
 	[Fact]
 	public void AMushroomTamesTheAnimalWhichCanThenBeRidden()
 	{
-		string folder = AtQuest(6);
+		string folder = Game.AtQuest(6);
 		var player = Play.Start(folder);
 		Play.Stick(0, 30, 1f);
 		Game.Wait(1f);
