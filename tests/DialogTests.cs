@@ -42,6 +42,8 @@ public class DialogTests
 		Game.Tap("Canvas/GameOverPopup/RespawnButton");
 		Assert.Equal("请稍等...", Game.Popup());
 		Assert.False(Game.Shown("Canvas/Popup(Clone)/Button"));
+		Game.Tap("Canvas/GameOverPopup/MoreGamesButton");
+		Assert.Contains("muted", Program.Show("Player(Clone)/Main Camera"));
 		Game.Tap("Canvas/GameOverPopup/RestartButton");
 		Assert.True(Game.Shown("Canvas/MainUI"));
 	}
