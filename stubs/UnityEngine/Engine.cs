@@ -110,7 +110,6 @@ namespace UnityEngine
         internal static void Refresh(Behaviour b)
         {
             bool run = b.enabled && b.isAwake && !b.isDestroyed && b.gameObject.activeInHierarchy;
-            if (!b.isAwake && b.enabled && loading == 0 && b.gameObject.activeInHierarchy) { Wake(b); return; }
             if (run == b.isRunning) return;
             b.isRunning = run;
             if (run)

@@ -156,12 +156,13 @@ namespace UnityEngine
             float dt = Time.fixedDeltaTime;
             foreach (Rigidbody rb in Engine.FindAll<Rigidbody>().ToList()) rb.Step(dt);
             List<Collider> all = Active();
+            List<Rigidbody> bodies = all.Select(c => c.attachedRigidbody).ToList();
             var now = new Dictionary<KeyValuePair<Collider, Collider>, bool>();
             for (int i = 0; i < all.Count; i++)
                 for (int j = i + 1; j < all.Count; j++)
                 {
                     Collider a = all[i], b = all[j];
-                    Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
+                    Rigidbody ra = bodies[i], rb = bodies[j];
                     if ((ra == null && rb == null) || ra == rb || !Tags.Collide(a.gameObject.layer, b.gameObject.layer) || !Overlap(a.bounds, b.bounds)) continue;
                     bool trigger = a.isTrigger || b.isTrigger;
                     now[new KeyValuePair<Collider, Collider>(a, b)] = trigger;
