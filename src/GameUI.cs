@@ -115,7 +115,8 @@ public class GameUI : MonoBehaviour {
 		
 	// Update is called once per frame
 	void Update () {
-		// After game over every per-frame meter, stamina and input update stops.
+		// After game over every per-frame meter, stamina and play-control update stops; the back
+		// key is still read.
 		if (!isGameOver) {
 			
 			UpdateThirstAndHunger ();
@@ -164,8 +165,8 @@ public class GameUI : MonoBehaviour {
 			IncreaseStamina ();
 
 			EditorControls ();
-			AndroidControls ();
 		}
+		AndroidControls ();
 	}
 
 	/// <summary>

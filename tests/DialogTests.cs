@@ -84,6 +84,9 @@ public class DialogTests
 		Game.Do("key Escape");
 		Assert.False(Game.Shown("Canvas/FullScreenMap"));
 		Assert.Equal(1f, Time.timeScale);
+		Game.Do("key K");
+		Game.Do("key Escape");
+		Assert.True(Game.Shown("Canvas/MainUI"));
 	}
 
 	[Fact]
