@@ -59,10 +59,13 @@ public class EnemyTests
 			MyDataController.IncrementMyMagicItem(MagicType.kElectricity, 3);
 		});
 		Play.Start(folder);
+		Transform boss = Object.FindObjectOfType<EnemyBossActions>().transform;
 		Game.Do("hold Canvas/GameUI/FastRunButton");
-		Play.Stick(0, 100, 6f);
+		Play.Stick(0, 100, 4.5f);
+		Game.Do("release Canvas/GameUI/FastRunButton");
 		Game.Tap("Canvas/GameUI/InvincibilityButton");
-		Game.Wait(2f);
+		Game.Wait(4f);
+		Assert.True(boss.forward.z < 0f);
 		for (int i = 0; i < 3; i++) { Game.Tap("Canvas/GameUI/ElectricityButton"); Game.Wait(0.7f); }
 		Assert.True(MyDataController.IsBossDefeated(BossType.kRaptor, false));
 

@@ -60,7 +60,7 @@ namespace UnityEngine
             float angle = (float)Math.Acos(Mathf.Clamp(Dot(a / ma, b / mb), -1f, 1f));
             if (angle < 1e-4f) return Lerp(a, b, t);
             Vector3 axis = Cross(a, b);
-            if (axis.magnitude < 1e-5f) axis = Math.Abs(a.y) < 0.9f * ma ? Cross(a, up) : Cross(a, right);
+            if (axis.magnitude < 1e-5f) axis = Math.Abs(a.y) < 0.9f * ma ? Cross(Cross(a, up), a) : Cross(a, right);
             Vector3 dir = Quaternion.AngleAxis(angle * t * Mathf.Rad2Deg, axis) * (a / ma);
             return dir * (ma + (mb - ma) * t);
         }
