@@ -19,6 +19,7 @@ public static partial class MainScene
 		var demo = Obj("DemoCamera", null, new Vector3(50, 10, -50), typeof(Camera), typeof(SWS.splineMove));
 		var path = Obj("DemoPath", demo.transform, typeof(SWS.PathManager));
 		for (int i = 0; i < 3; i++) Obj("Waypoint" + i, path.transform, new Vector3(10 * i, 0, 0));
+		demo.GetComponent<SWS.splineMove>().pathContainer = path.GetComponent<SWS.PathManager>();
 		demo.AddComponent<CameraInputDemo>();
 
 		var wheel = Obj("Wheel", null, new Vector3(-50, 1, -50), typeof(Rigidbody), typeof(MeshRenderer));

@@ -31,7 +31,7 @@ public static partial class MainScene
 		Add<CameraLocalController>(camera, c => { c.startingPos = new Vector3(0, 3, -6); c.startingEulerAngles = new Vector3(15, 0, 0); c.speed = 0.5f; });
 		var path = Obj("IntroPath", camera.transform, typeof(SWS.PathManager));
 		for (int i = 0; i < 3; i++) Obj("Waypoint" + i, path.transform, new Vector3(6 * (i % 2), 0, 6 * i));
-		Add<SWS.splineMove>(camera, m => m.speed = 20f);
+		Add<SWS.splineMove>(camera, m => { m.speed = 20f; m.pathContainer = path.GetComponent<SWS.PathManager>(); });
 
 		gc.playerPrefab = Player(prefabs);
 		var anims = Controller("Player", playerStates);

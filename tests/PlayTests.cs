@@ -20,8 +20,10 @@ public class PlayTests
 		Assert.Equal(0.8f, Play.Fill("Canvas/GameUI/Hunger"), 3);
 		Assert.Contains("playing day_music1", Program.Show("Player(Clone)/Main Camera"));
 		Assert.Null(player.GetComponent<PlayerInputController>());
+		Game.Wait(0.4f);
+		Assert.True(Camera.main.transform.localPosition.x < -2f);
 
-		Game.Wait(1.5f);
+		Game.Wait(1.1f);
 		Assert.Equal("Collect 3 mushrooms", Game.Text("Canvas/GameUI/QuestTitle"));
 		Assert.NotNull(player.GetComponent<PlayerInputController>());
 		Assert.Equal(new Vector3(0, 3, -6), Camera.main.transform.localPosition);

@@ -27,9 +27,8 @@ namespace SWS
         public void StartMove()
         {
             Stop();
-            PathManager path = pathContainer != null ? pathContainer : GetComponentInChildren<PathManager>();
-            if (path == null) return;
-            Vector3[] points = path.GetPathPoints();
+            if (pathContainer == null) return;
+            Vector3[] points = pathContainer.GetPathPoints();
             if (points.Length == 0) return;
             float length = 0f;
             for (int i = 1; i < points.Length; i++) length += Vector3.Distance(points[i - 1], points[i]);
