@@ -106,7 +106,7 @@ public static partial class MainScene
 		{
 			Tog("Low", group.transform, -150, 0, "Low", group),
 			Tog("Medium", group.transform, 0, 0, "Medium", group),
-			Tog("High", group.transform, 150, 0, "High", group, true)
+			Tog("High", group.transform, 150, 0, "High", group)
 		};
 		On(settings.qualityToggles[0].gameObject, EventTriggerType.PointerClick, settings.OnLowQualityPressed);
 		On(settings.qualityToggles[1].gameObject, EventTriggerType.PointerClick, settings.OnMediumQualityPressed);

@@ -21,10 +21,11 @@ public static class Program
 		while (!Host.QuitRequested && (line = Console.ReadLine()) != null)
 		{
 			if (line.Trim() == "quit") break;
-			try { Console.WriteLine(Run(line.Trim())); }
+			try { Console.WriteLine(Run(line.TrimStart())); }
 			catch (Exception e) { Console.WriteLine("error: " + e); }
 			Host.Frame();
 		}
+		Host.Quit();
 		return 0;
 	}
 
@@ -36,12 +37,16 @@ public static class Program
 		Func<int, float> num = i => float.Parse(w[i], CultureInfo.InvariantCulture);
 		switch (w[0])
 		{
-			case "tap": return Say(Host.Tap(Host.Find(w[1])), command);
-			case "hold": return Say(Host.Hold(Host.Find(w[1])), command);
-			case "release": return Say(Host.Release(Host.Find(w[1])), command);
-			case "type": return Say(Host.Type(Host.Find(w[1]), w.Length > 2 ? w[2] : ""), command);
-			case "slide": return Say(Host.Slide(Host.Find(w[1]), num(2)), command);
-			case "menu": return Say(Host.ContextMenuAction(Host.Find(w[1]), w[2]), command);
+			case "tap": return Say(Host.Frame(() => Host.Tap(Host.Find(w[1]))), command);
+			case "hold": return Say(Host.Frame(() => Host.Hold(Host.Find(w[1]))), command);
+			case "release": return Say(Host.Frame(() => Host.Release(Host.Find(w[1]))), command);
+			case "type":
+				string text = command.Substring(command.IndexOf(w[1]) + w[1].Length);
+				return Say(Host.Frame(() => Host.Type(Host.Find(w[1]), text.Length > 0 ? text.Substring(1) : "")), command);
+			case "slide":
+				float value = num(2);
+				return Say(Host.Frame(() => Host.Slide(Host.Find(w[1]), value)), command);
+			case "menu": return Say(Host.Frame(() => Host.ContextMenuAction(Host.Find(w[1]), w[2])), command);
 			case "key": Host.KeyDown(Key(w[1])); Host.Frame(); Host.KeyUp(Key(w[1])); return "ok";
 			case "keydown": Host.KeyDown(Key(w[1])); return "ok";
 			case "keyup": Host.KeyUp(Key(w[1])); return "ok";

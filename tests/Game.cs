@@ -30,15 +30,30 @@ public static class Game
 	/// <summary>A fresh save folder whose next quest is the given one.</summary>
 	public static string AtQuest(int index) { return Saved(() => PlayerPrefs.SetInt(QuestController.currentQuestIndexKey, index)); }
 
-	public static string Launch(string folder = null, int seed = 1)
+	static void ResetStatics()
 	{
-		folder = folder ?? NewFolder();
 		foreach (Type type in typeof(GameController).Assembly.GetTypes().Where(t => !t.IsGenericTypeDefinition))
 		{
 			foreach (FieldInfo f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Where(f => !f.IsLiteral))
 				f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
 			if (type.TypeInitializer != null) type.TypeInitializer.Invoke(null, null);
 		}
+	}
+
+	/// <summary>Runs the example's start on the folder with the given input lines; what it printed.</summary>
+	public static string Main(string folder, params string[] input)
+	{
+		ResetStatics();
+		var original = Console.In;
+		Console.SetIn(new StringReader(string.Join("\n", input)));
+		try { return Output(() => Program.Main(new[] { folder, "1" })); }
+		finally { Console.SetIn(original); }
+	}
+
+	public static string Launch(string folder = null, int seed = 1)
+	{
+		folder = folder ?? NewFolder();
+		ResetStatics();
 		Host.Start(folder, seed);
 		MainScene.Register();
 		Host.LoadScene(MainScene.Name);

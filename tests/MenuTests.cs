@@ -27,9 +27,8 @@ public class MenuTests
 	[Fact]
 	public void TheNameIsSavedUnlessBlank()
 	{
-		string folder = Game.Launch();
-		Game.Do("type Canvas/MainUI/NameField Rex");
-		Game.Do("type Canvas/MainUI/NameField    ");
+		string folder = Game.NewFolder();
+		Assert.Contains("input=\"   \"", Game.Main(folder, "type Canvas/MainUI/NameField Rex", "type Canvas/MainUI/NameField    ", "show Canvas/MainUI/NameField"));
 		Game.Launch(folder);
 		Assert.Equal("Rex", Game.Get<InputField>("Canvas/MainUI/NameField").text);
 	}
@@ -37,21 +36,20 @@ public class MenuTests
 	[Fact]
 	public void SettingsChangeVolumesAndQualityAndAreReadBack()
 	{
-		string folder = Game.Launch();
-		Game.Tap("Canvas/MainUI/Tabs/SettingsTab");
-		Game.Do("slide Canvas/MainUI/Settings/MusicSlider 0.3");
-		Game.Do("slide Canvas/MainUI/Settings/SfxSlider 0.5");
-		Game.Tap("Canvas/MainUI/Settings/Quality/Low");
-		Assert.Equal("30%", Game.Text("Canvas/MainUI/Settings/MusicValue"));
+		string folder = Game.NewFolder();
+		string shown = Game.Main(folder, "tap Canvas/MainUI/Tabs/SettingsTab", "slide Canvas/MainUI/Settings/MusicSlider 0.3",
+			"slide Canvas/MainUI/Settings/SfxSlider 0.5", "tap Canvas/MainUI/Settings/Quality/Low", "show", "show Main Camera", "quit");
+		Assert.Contains("text=\"30%\"", shown);
+		Assert.Contains("playing menu_music volume 0.30", shown);
 		Assert.Equal(2, QualitySettings.masterTextureLimit);
-		Assert.Equal(LightShadows.None, Object.FindObjectOfType<Light>().shadows);
-		Assert.Contains("playing menu_music volume 0.30", Program.Show("Main Camera"));
-		Game.Tap("Canvas/MainUI/Tabs/SettingsTab");
+		Assert.Equal(0.3f, PlayerPrefs.GetFloat("musicKey"));
 
 		Game.Launch(folder);
 		Game.Tap("Canvas/MainUI/Tabs/SettingsTab");
 		Assert.Equal(0.5f, Game.Get<Slider>("Canvas/MainUI/Settings/SfxSlider").value);
 		Assert.True(Game.Get<Toggle>("Canvas/MainUI/Settings/Quality/Low").isOn);
+		Assert.False(Game.Get<Toggle>("Canvas/MainUI/Settings/Quality/High").isOn);
+		Assert.Equal(LightShadows.None, Object.FindObjectOfType<Light>().shadows);
 		Assert.Equal(0f, QualitySettings.shadowDistance);
 		Assert.Contains("playing menu_music volume 0.30", Program.Show("Main Camera"));
 	}

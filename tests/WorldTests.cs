@@ -108,6 +108,8 @@ public class CompanionTests
 		Game.Tap("Canvas/RideAskPopup/YesButton");
 		Game.Wait(0.1f);
 		Assert.NotNull(player.transform.Find("StegoRide(Clone)"));
+		Assert.False(Game.Shown("Canvas/RideAskPopup"));
+		Assert.Equal(1f, Time.timeScale);
 		Assert.True(MyDataController.IsTamedAnimalRidingUnlocked(1));
 	}
 }

@@ -279,6 +279,7 @@ namespace UnityEngine
                 Physics.Step();
             }
             Call("Update");
+            Host.DeliverInput();
             RunInvokes();
             Animator.Tick(Time.deltaTime, Time.unscaledDeltaTime);
             AudioSource.Tick(Time.deltaTime);

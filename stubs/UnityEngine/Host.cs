@@ -14,6 +14,8 @@ namespace UnityEngine
         internal static bool quitRequested;
         internal static event Action<float> OnFrame;
         static Component pressed;
+        static Func<bool> uiInput;
+        static bool uiDone;
 
         public static bool QuitRequested { get { return quitRequested; } }
 
@@ -50,6 +52,25 @@ namespace UnityEngine
             Engine.Frame(FrameTime);
             if (OnFrame != null) OnFrame(FrameTime);
         }
+
+        /// <summary>A frame in whose Update the given UI input is delivered, as Unity's EventSystem does; says whether it did anything.</summary>
+        public static bool Frame(Func<bool> input)
+        {
+            uiInput = input;
+            uiDone = false;
+            Frame();
+            return uiDone;
+        }
+
+        internal static void DeliverInput()
+        {
+            Func<bool> input = uiInput;
+            uiInput = null;
+            if (input != null) uiDone = input();
+        }
+
+        /// <summary>Ends the player as Unity does on quit: every object is disabled and destroyed.</summary>
+        public static void Quit() { Engine.Clear(); }
 
         public static void Run(float seconds)
         {
