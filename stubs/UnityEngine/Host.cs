@@ -62,11 +62,14 @@ namespace UnityEngine
             return uiDone;
         }
 
+        /// <summary>Delivers the UI input; a handler's exception is logged and the frame goes on, as with Unity's messages.</summary>
         internal static void DeliverInput()
         {
             Func<bool> input = uiInput;
             uiInput = null;
-            if (input != null) uiDone = input();
+            if (input == null) return;
+            try { uiDone = input(); }
+            catch (Exception e) { Debug.LogException(e); uiDone = true; }
         }
 
         /// <summary>Ends the player as Unity does on quit: every object is disabled and destroyed.</summary>
