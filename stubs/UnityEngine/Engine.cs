@@ -266,7 +266,7 @@ namespace UnityEngine
         #endregion
 
         #region Frames
-        internal static void Frame(float dt)
+        internal static void Frame(float dt, Action input)
         {
             Time.Advance(dt);
             Input.BeginFrame();
@@ -279,7 +279,7 @@ namespace UnityEngine
                 Physics.Step();
             }
             Call("Update");
-            Host.DeliverInput();
+            if (input != null) input();
             RunInvokes();
             Animator.Tick(Time.deltaTime, Time.unscaledDeltaTime);
             AudioSource.Tick(Time.deltaTime);

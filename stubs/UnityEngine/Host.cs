@@ -14,8 +14,6 @@ namespace UnityEngine
         internal static bool quitRequested;
         internal static event Action<float> OnFrame;
         static Component pressed;
-        static Func<bool> uiInput;
-        static bool uiDone;
 
         public static bool QuitRequested { get { return quitRequested; } }
 
@@ -47,29 +45,27 @@ namespace UnityEngine
             return root;
         }
 
-        public static void Frame()
-        {
-            Engine.Frame(FrameTime);
-            if (OnFrame != null) OnFrame(FrameTime);
-        }
+        public static void Frame() { Step(null); }
 
-        /// <summary>A frame in whose Update the given UI input is delivered, as Unity's EventSystem does; says whether it did anything.</summary>
+        /// <summary>
+        /// A frame in whose Update the given UI input is delivered, as Unity's EventSystem does; says
+        /// whether it did anything. A handler's exception is logged and the frame goes on.
+        /// </summary>
         public static bool Frame(Func<bool> input)
         {
-            uiInput = input;
-            uiDone = false;
-            Frame();
-            return uiDone;
+            bool done = false;
+            Step(() =>
+            {
+                try { done = input(); }
+                catch (Exception e) { Debug.LogException(e); done = true; }
+            });
+            return done;
         }
 
-        /// <summary>Delivers the UI input; a handler's exception is logged and the frame goes on, as with Unity's messages.</summary>
-        internal static void DeliverInput()
+        static void Step(Action input)
         {
-            Func<bool> input = uiInput;
-            uiInput = null;
-            if (input == null) return;
-            try { uiDone = input(); }
-            catch (Exception e) { Debug.LogException(e); uiDone = true; }
+            Engine.Frame(FrameTime, input);
+            if (OnFrame != null) OnFrame(FrameTime);
         }
 
         /// <summary>Ends the player as Unity does on quit: every object is disabled and destroyed.</summary>
