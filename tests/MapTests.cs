@@ -40,6 +40,9 @@ public class MapTests
 		Game.Tap("Canvas/FullScreenMap/CloseButton");
 		Assert.Equal(1f, Time.timeScale);
 		Assert.False(Game.Shown("Canvas/FullScreenMap"));
+
+		string said = Game.Main(Game.NewFolder(), "wait 9", "tap Canvas/MainUI/OfflineButton", "wait 2", "tap Canvas/GameUI/MapButton", "quit");
+		Assert.DoesNotContain("Exception", said);
 	}
 
 	[Fact]

@@ -139,8 +139,8 @@ namespace UnityEngine
             var go = obj as GameObject;
             if (go != null)
             {
-                foreach (Transform t in go.transform.children.ToList()) DestroyNow(t.gameObject);
                 foreach (Component c in go.components.ToList()) if (!(c is Transform)) DestroyNow(c);
+                foreach (Transform t in go.transform.children.ToList()) DestroyNow(t.gameObject);
                 go.transform.isDestroyed = true;
                 go.isDestroyed = true;
                 Transform p = go.transform.myParent;
