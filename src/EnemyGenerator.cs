@@ -158,7 +158,7 @@ public class EnemyGenerator : MonoBehaviour
         return new Vector2(xValue, zValue);
     }
 
-    void AddEnemy(Vector3 dir, Vector2 addVector)
+    bool AddEnemy(Vector3 dir, Vector2 addVector)
     {
         EnemyController mEnemy = GetEnemyToAdd();
 
@@ -174,8 +174,7 @@ public class EnemyGenerator : MonoBehaviour
             enemyPosition.y = playerTransform.position.y + 10.0f;
             mEnemy.transform.position = enemyPosition;
             mEnemy.gameObject.SetActive(true);
-            // If no free enemy is found, the slot is skipped, but PlaceEnemies still counts it in
-            // its return value.
+            // If no free enemy is found, the slot is skipped and PlaceEnemies does not count it.
             mEnemy.Init(true);
 
             if (OnAddedEnemy != null)
@@ -183,6 +182,8 @@ public class EnemyGenerator : MonoBehaviour
                 OnAddedEnemy(mEnemy);
             }
         }
+
+        return mEnemy != null;
     }
 
     EnemyController GetEnemyToAdd()
@@ -267,12 +268,16 @@ public class EnemyGenerator : MonoBehaviour
             xAndZRandomAddValue[4] = new Vector2(-tmpVector.x, -tmpVector.y);
         }
 
+        int addedCount = 0;
         for (i=0; i<randomEnemyCount; i++)
         {
-            AddEnemy(enemyDirs[i], xAndZRandomAddValue[i]);
+            if (AddEnemy(enemyDirs[i], xAndZRandomAddValue[i]))
+            {
+                addedCount++;
+            }
         }
 
-        return randomEnemyCount;
+        return addedCount;
     }
 
     public void LocalInit(Transform playerTransform)

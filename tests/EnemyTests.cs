@@ -28,6 +28,8 @@ public class EnemyTests
 		Assert.Contains(Game.Text("Canvas/GameUI/FlashingMessage"), new[] { "埋伏攻击", "空中伏击攻击" });
 		Game.Wait(23f);
 		Assert.True(ambusher == null);
+		Game.Wait(12f);
+		Assert.Equal(5, pool.Cast<Transform>().Count(t => t.gameObject.activeSelf));
 	}
 
 	[Fact]
