@@ -91,7 +91,6 @@ namespace DG.Tweening
                 offset += t.Duration;
             }
         }
-        internal override bool Targets(object t) { return base.Targets(t) || items.Any(i => i.Targets(t)); }
     }
 
     public static class DOTween
