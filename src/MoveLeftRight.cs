@@ -32,8 +32,8 @@ public class MoveLeftRight : MonoBehaviour
 		Sequence sequence = DOTween.Sequence();
 		sequence.Append(t1);
 		sequence.Append(t2);
-		// An endless loop that only stops when OnDisable kills the transform tweens.
-		sequence.SetLoops(-1);
+		// An endless loop targeting the transform, so OnDisable's DOKill stops it.
+		sequence.SetLoops(-1).SetTarget(transform);
 	}
 
 	void OnDisable ()

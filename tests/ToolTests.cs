@@ -63,6 +63,7 @@ public class ToolTests
 		Assert.Equal(arrowX, arrow.localPosition.x);
 
 		Game.Wait(1.5f);
+		Assert.Equal(arrowX, arrow.localPosition.x);
 		Play.Stick(0, -100, 0.5f);
 		Assert.True(Game.Shown("Wolf/RoarEffect(Clone)"));
 		Game.Wait(1f);
