@@ -44,8 +44,7 @@ public class DecreasingSlider : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// The value is clamped at minValue. SliderEmpty fires only once, since Refill does not reset
-	/// its flag.
+	/// The value is clamped at minValue. SliderEmpty fires once until Refill runs.
 	/// </summary>
 	public void DecrementSliderValue (float val)
 	{
@@ -96,13 +95,11 @@ public class DecreasingSlider : MonoBehaviour
 			progressBar.fillAmount = 1.0f;
 		}
 
-	    // Only one flag clears per call; a rise from 0.1 to 0.5 re-arms the 20 event but not the
-	    // 30 event.
 	    if (progressBar.fillAmount > 0.2f && hasCalledLessThan20Delegate)
         {
 	        hasCalledLessThan20Delegate = false;
         }
-        else if (progressBar.fillAmount > 0.3f && hasCalledLessThan30Delegate)
+        if (progressBar.fillAmount > 0.3f && hasCalledLessThan30Delegate)
         {
             hasCalledLessThan30Delegate = false;
         }
@@ -114,7 +111,7 @@ public class DecreasingSlider : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Restores the full value and re-arms the 20 and 30 events, but not SliderEmpty.
+	/// Restores the full value and re-arms the 20, 30 and empty events.
 	/// </summary>
 	public void Refill ()
 	{
@@ -122,6 +119,7 @@ public class DecreasingSlider : MonoBehaviour
 		progressBar.fillAmount = 1.0f;
 		hasCalledLessThan20Delegate = false;
         hasCalledLessThan30Delegate = false;
+        hasCalledEmptyDelegate = false;
 	}
 
     public float CurrentValue 

@@ -101,9 +101,9 @@ public class GameController : MonoBehaviour
 
         AdManager.OnMuteAudioSources -= soundManager.MuteBackgroundSources;
 
-        if(sharedInstance != null)
+        if(sharedInstance == this)
         {
-            Destroy(sharedInstance);
+            sharedInstance = null;
         }
     }
 
@@ -281,9 +281,9 @@ public class GameController : MonoBehaviour
     }
 
     /// <summary>
-    /// Low drops textures by two mip levels and turns shadows off. Medium drops one level with a 25
-    /// m shadow distance. High keeps full textures with 50 m soft shadows. Any other level keeps 50
-    /// m distance but disables light shadows.
+    /// Low drops textures by two mip levels and turns shadows off. Medium drops one level with 25 m
+    /// hard shadows. High keeps full textures with 50 m soft shadows. Any other level keeps 50 m
+    /// distance but disables light shadows.
     /// </summary>
     public void ChangeQuality(QualityLevel quality)
     {
@@ -301,6 +301,7 @@ public class GameController : MonoBehaviour
         {
             textLimit = 1;
             shadowDistance = 25;
+            lightShadow = LightShadows.Hard;
         }
         else if(quality == QualityLevel.kHigh)
         {

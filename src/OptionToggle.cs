@@ -60,8 +60,8 @@ public class OptionToggle : MonoBehaviour
         }
 
         gameObject.SetActive(true);
-        GetComponent<Toggle>().isOn = isSelected;
         myIndex = index;
+        GetComponent<Toggle>().isOn = isSelected;
     }
 
     public void Hide()

@@ -20,8 +20,6 @@ public class Propeller : MonoBehaviour
 	
 	void Update()
 	{
-		// Translate works in local space by default, so the player's world forward vector is
-		// applied along this object's own axes.
-		myTransform.Translate(playerTransform.forward * Time.deltaTime * 25);
+		myTransform.Translate(playerTransform.forward * Time.deltaTime * 25, Space.World);
 	}
 }
