@@ -45,7 +45,7 @@ public class CollectableMagicItem : MonoBehaviour
         {
             // Moves along its own up axis after the animation trigger, while the cutscene camera
             // tracks it.
-            myTransform.Translate(myTransform.up * Time.deltaTime * speed * 0.75f);
+            myTransform.Translate(myTransform.up * Time.deltaTime * speed * 0.75f, Space.World);
             if (cutSceneCamera)
             {
                 cutSceneCamera.transform.LookAt(transform);
@@ -136,7 +136,7 @@ public class CollectableMagicItem : MonoBehaviour
             if (cutSceneCamera)
             {
                 cutSceneCamera.gameObject.SetActive(true);
-                cutSceneCamera.transform.position = transform.TransformPoint(transform.forward + cutsceneCamAddPos);
+                cutSceneCamera.transform.position = transform.TransformPoint(Vector3.forward + cutsceneCamAddPos);
                 cutSceneCamera.transform.LookAt(transform);
                 // With a cutscene camera, unlocking waits 2 seconds so the camera can show the
                 // item; UnlockItem then hides the camera.

@@ -438,8 +438,10 @@ public class GameUI : MonoBehaviour {
 
 		isGameOver = true;
 
-		// Stops the repeating interval-ad timer so no countdown runs on the game-over screen.
+		// Stops the repeating interval-ad timer and hides its label, so no countdown runs or
+		// shows on the game-over screen.
 		CancelInvoke ();
+		adShowText.gameObject.SetActive (false);
 
 		UpdateScores ();
 		gameOverPopup.Show ();

@@ -47,6 +47,10 @@ public class HealthBar : MonoBehaviour
 		{
 			progressImage.color = lessThan30Color;
 		}
+		else
+		{
+			progressImage.color = normalColor;
+		}
 	}
 
 	#endregion
