@@ -407,11 +407,13 @@ namespace IXTADOR.Enemy
 				SetGroundedModelPos();
 				DestroyMiniMapItem();
 				// Drowning enemies are lifted straight up by an impulse with their collider off,
-				// and are removed after 2s. Others become a kinematic trigger that stays in place.
+				// and are removed after 2s, in place of any earlier removal. Others become a
+				// kinematic trigger that stays in place.
 				if(canDrown && isOnWater)
 				{
 					myRigidbody.constraints = RigidbodyConstraints.FreezePositionX | RigidbodyConstraints.FreezePositionZ | RigidbodyConstraints.FreezeRotationX | RigidbodyConstraints.FreezeRotationZ | RigidbodyConstraints.FreezeRotationY;
 					myRigidbody.AddForce(Vector3.up * 100.0f, ForceMode.Impulse);
+					CancelInvoke("Remove");
 					Invoke("Remove", 2.0f);
 					EnableCollider(false);
 				}
@@ -429,7 +431,7 @@ namespace IXTADOR.Enemy
 				}
 				else
 				{
-					if(!isDeathEffectPlayed)
+					if(!isDeathEffectPlayed && !IsInvoking("Remove"))
 					{
 						Invoke("Remove", 3.0f);
 					}
@@ -601,8 +603,8 @@ namespace IXTADOR.Enemy
 
 		void SetGroundedModelPos()
 		{
-			// Only the dead and attack states change the target here. In other states the current
-			// height target stays.
+			// The dead and attack states may have their own height. Every other state takes the
+			// normal or swimming height.
 			if(myAnimator != null)
 			{
 				if(myState == EnemyState.kDead)
@@ -626,6 +628,10 @@ namespace IXTADOR.Enemy
 					{
 						SetNormalGroundPos();
 					}
+				}
+				else
+				{
+					SetNormalGroundPos();
 				}
 			}
 		}
@@ -700,7 +706,7 @@ namespace IXTADOR.Enemy
 
 		/// <summary>
 		/// Reset for both fresh and pooled instances. Components are cached once, and everything
-		/// death changes (layer, tag, trigger, constraints, model) is restored here.
+		/// death changes (layer, tag, trigger, collider, constraints, model) is restored here.
 		/// </summary>
 		public void Init(bool isPlacedDirectly, float sfxVolume)
 		{
@@ -738,6 +744,7 @@ namespace IXTADOR.Enemy
 			myRigidbody.constraints = RigidbodyConstraints.FreezeRotation;
 			myRigidbody.isKinematic = false;
 			myCollider.isTrigger = false;
+			EnableCollider(true);
 			myTransform.eulerAngles = Vector3.zero;
 			this.isPlacedDirectly = isPlacedDirectly;
 			gameObject.tag = "Untagged";
@@ -951,10 +958,11 @@ namespace IXTADOR.Enemy
 						// below 25 deal 0. For example, 60 deals 2.
 						isPlayerBlocked = player.ApplyDamage(damageValue / 25, NetworkInstanceId.Invalid);
 					}
-					// When the player blocks, the target is dropped and EndAttack then returns the
-					// enemy to idle.
+					// When the player blocks, the player stops looking at this enemy, the target is
+					// dropped and EndAttack then returns the enemy to idle.
 					if(isPlayerBlocked)
 					{
+						player.StopLookAt();
 						player = null;
 						EndAttack();
 					}
