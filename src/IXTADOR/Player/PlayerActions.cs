@@ -1022,11 +1022,12 @@ namespace IXTADOR.Player
 			if(myState == PlayerState.kEating || myState == PlayerState.kIdle)
 			{
 				BecomeIdle();
+			}
 
-				if(OnStopDrinkSound != null)
-				{
-					OnStopDrinkSound();
-				}
+			// The sound stops even when the player has moved off while drinking.
+			if(OnStopDrinkSound != null)
+			{
+				OnStopDrinkSound();
 			}
 		}
 

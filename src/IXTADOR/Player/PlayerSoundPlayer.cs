@@ -38,12 +38,11 @@ namespace IXTADOR.Player
         //clip info
         private bool isFirst = true;
         /// <summary>
-        /// These indexes are static, so all players share one rotation through attack, death and
-        /// jump clips.
+        /// Each player keeps its own rotation through its attack, death and jump clips.
         /// </summary>
-        private static int attackClipIndex = 0;
-        private static int deathClipIndex = 0;
-        private static int jumpClipIndex = 0;
+        private int attackClipIndex = 0;
+        private int deathClipIndex = 0;
+        private int jumpClipIndex = 0;
         private int randomSoundIndex = 0;
 
         //post 3.5
@@ -317,7 +316,12 @@ namespace IXTADOR.Player
         {
             if (clip != null)
             {
-                //plays the sound repeatedly
+                //plays the sound repeatedly, in place of an earlier ride sound
+                if (rideSource != null)
+                {
+                    CancelInvoke("PlayRideSound");
+                    Destroy(rideSource);
+                }
                 rideSource = GetAudioSource(clip);
                 InvokeRepeating("PlayRideSound", 0.1f, interval);
             }
