@@ -24,7 +24,6 @@ namespace DG.Tweening
 
         internal abstract float Duration { get; }
         internal abstract void Goto(float time);
-        internal virtual bool Targets(object t) { return target != null && target.Equals(t); }
 
         internal void Advance(float dt)
         {
@@ -106,7 +105,7 @@ namespace DG.Tweening
         }
         internal static int KillTarget(object target, bool complete)
         {
-            var list = tweens.Where(t => t.Targets(target)).ToList();
+            var list = tweens.Where(t => t.target != null && t.target.Equals(target)).ToList();
             foreach (Tween t in list) t.Kill(complete);
             return list.Count;
         }
